@@ -37,6 +37,7 @@ namespace Tests
             Assert.Equal("Ripe banana", (string)banana.EnumDisplayName);
             Assert.Equal(new[] { "Colour", "EnumDisplayName" }, ((ExtendedEnum<Fruit>)banana).GetDynamicMemberNames().Order());
             Assert.Equal("Apple", ExtendedEnum<Fruit>.GetValue(Fruit.Apple).ToString());
+            Assert.Equal("5", ExtendedEnum<Fruit>.GetValue((Fruit)5).ToString());
         }
 
         [Fact]

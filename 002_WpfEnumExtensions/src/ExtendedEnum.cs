@@ -85,7 +85,8 @@ namespace WpfEnumExtensions
         private void ExtractAttributes()
         {
             // Lookup is by member name, so a value with no single named member, such as a combined
-            // flags value or an undefined number, finds no field and gets no properties.
+            // flags value or an undefined number, finds no field and gets no properties, only the
+            // display name below.
             FieldInfo fi = typeof(T).GetField(this.enumValue.ToString());
             if (fi != null)
             {
@@ -103,12 +104,13 @@ namespace WpfEnumExtensions
                         this.enumDisplayNameAttribute = (EnumDisplayNameAttribute)attr;
                     }
                 }
-                if (this.enumDisplayNameAttribute == null)
-                {
-                    // The cast uses the implicit operator back to the enum, so with no display
-                    // attribute the display name falls back to the member name.
-                    this.enumDisplayNameAttribute = new EnumDisplayNameAttribute(((T)this).ToString());
-                }
+            }
+            if (this.enumDisplayNameAttribute == null)
+            {
+                // The cast uses the implicit operator back to the enum, so with no display
+                // attribute the display name falls back to the enum's own text: the member name,
+                // or the flags list or number of a value with no single named member.
+                this.enumDisplayNameAttribute = new EnumDisplayNameAttribute(((T)this).ToString());
             }
         }
 
