@@ -100,9 +100,9 @@ namespace CodeProjectForumAnalyzer
             if (titleNode == null) return;
 
             if (titleNode.ChildNodes.Count <= 2) return;
-            var firstChild = titleNode.ChildNodes[2];
+            var thirdChild = titleNode.ChildNodes[2];
 
-            var value = firstChild.InnerText;
+            var value = thirdChild.InnerText;
             var start = value.IndexOf("of");
             if (start == -1) return;
 
